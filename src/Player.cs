@@ -66,6 +66,7 @@ public class Player : MonoBehaviour {
     public Sprite[] PlayersCountryPic = new Sprite[8];
     public string[] PlayersScore = new string[8];
     public string[] PlayersPicAddress = new string[8];
+    public string PicAddress = "http://203.0.113.10";
     public Sprite[] PlayersPic = new Sprite[8];
     float yd = 1;
     float mod = 1;
@@ -383,7 +384,7 @@ public class Player : MonoBehaviour {
                 PlayersName[i-1] = e.data.GetField("fn"+i).ToString().Trim(new char[] { '"' });
                 PlayersCountry[i - 1] = flag[int.Parse(e.data.GetField("c" + i).ToString().Trim(new char[] { '"' }))];
                 PlayersCountryPic[i - 1] = flagsprite[int.Parse(e.data.GetField("c" + i).ToString().Trim(new char[] { '"' }))];
-                PlayersPicAddress[i - 1] = "http://203.0.113.10/PROFILE/" + i + ".jpg";
+                PlayersPicAddress[i - 1] = PicAddress + "/PROFILE/" + i + ".jpg";
             }
             LastMatch= int.Parse(e.data.GetField("nm").ToString().Trim(new char[] { '"' }));
             for (int i = 0; i < 7; i++)
