@@ -526,9 +526,9 @@ public class Player : MonoBehaviour {
         {
             GameObject.Find("Canvas/Menu/coming").GetComponent<Animator>().Play("reverse speed coming");
         }
-        if (GameObject.Find("Canvas/Menu/Time  Start").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("play start time"))
+        if (GameObject.Find("Canvas/Menu/Time Start").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("play start time"))
         {
-            GameObject.Find("Canvas/Menu/Time  Start").GetComponent<Animator>().Play("reverse speed start time");
+            GameObject.Find("Canvas/Menu/Time Start").GetComponent<Animator>().Play("reverse speed start time");
         }
         TimeToStartMatch = 0;
         GameObject.Find("Canvas/Menu").GetComponent<Animator>().Play("reverse speed menu");
@@ -955,7 +955,7 @@ public class Player : MonoBehaviour {
             yield return new WaitForSeconds(0.3f);
         }
         yield return new WaitForSeconds(0.5f);
-        GameObject.Find("Canvas/Menu/Time  Start").GetComponent<Animator>().Play("play start time");
+        GameObject.Find("Canvas/Menu/Time Start").GetComponent<Animator>().Play("play start time");
         while (summindate - summindatanow > 0)
         {
             summindatanow = 0;
@@ -981,10 +981,10 @@ public class Player : MonoBehaviour {
             }
             sd = 59 - System.DateTime.Now.Second;
 
-            GameObject.Find("Canvas/Menu/Time  Start/day/day/day").GetComponent<Text>().text = dd + "";
-            GameObject.Find("Canvas/Menu/Time  Start/hour/hour/hour").GetComponent<Text>().text = hd + "";
-            GameObject.Find("Canvas/Menu/Time  Start/minute/minute/minute").GetComponent<Text>().text = md + "";
-            GameObject.Find("Canvas/Menu/Time  Start/second/second/second").GetComponent<Text>().text = sd + "";
+            GameObject.Find("Canvas/Menu/Time Start/day/day/day").GetComponent<Text>().text = dd + "";
+            GameObject.Find("Canvas/Menu/Time Start/hour/hour/hour").GetComponent<Text>().text = hd + "";
+            GameObject.Find("Canvas/Menu/Time Start/minute/minute/minute").GetComponent<Text>().text = md + "";
+            GameObject.Find("Canvas/Menu/Time Start/second/second/second").GetComponent<Text>().text = sd + "";
             if (summindate - summindatanow == 1)
             {
                 if (sd == 0)
