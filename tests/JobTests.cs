@@ -109,9 +109,7 @@ public class JobTests
         w.Until(() => w.Shown("game start") == 1);
         if (DateTime.UtcNow.Second >= 57)
             w.Run(4); // the start must stay a minute ahead until the answer arrives
-        var now = DateTime.UtcNow;
-        var minutes = now.Year * 365 * 24 * 60 + now.Month * 12 * 24 * 60 + now.Day * 24 * 60 + now.Hour * 60 + now.Minute;
-        w.Direct("CheckTimePlayer {\"state\":\"true\",\"PlayersEnable\":\"false\",\"ViewersEnable\":\"false\",\"time\":" + (minutes + 1) + "}");
+        w.Direct(TimeLine("false", "false", 1));
         w.Until(() => Plays("Canvas/Menu/Time Start", "play start time"));
         w.Until(() => Text("Canvas/Menu/Time Start/second/second/second") != "");
         Assert.Equal("0", Text("Canvas/Menu/Time Start/day/day/day"));

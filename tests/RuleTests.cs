@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -36,23 +35,17 @@ public class RuleTests
     {
         using var w = new World();
         w.InMenu();
-        string Time(string players, string viewers, int minutesFromNow)
-        {
-            var now = DateTime.UtcNow.AddMinutes(minutesFromNow);
-            var time = now.Year * 365 * 24 * 60 + now.Month * 12 * 24 * 60 + now.Day * 24 * 60 + now.Hour * 60 + now.Minute;
-            return $"CheckTimePlayer {{\"state\":\"true\",\"PlayersEnable\":\"{players}\",\"ViewersEnable\":\"{viewers}\",\"time\":{time}}}";
-        }
-        w.Direct(Time("false", "false", -1));
+        w.Direct(TimeLine("false", "false", -1));
         w.Until(() => Plays("Canvas/Menu/coming", "play coming"));
         Assert.Equal(1, w.Shown("coming soon game"));
-        w.Direct(Time("true", "false", -1));
+        w.Direct(TimeLine("true", "false", -1));
         w.Until(() => Plays("Canvas/Menu/coming", "reverse coming"));
         Assert.Equal(1, w.Shown("you can test app"));
-        w.Direct(Time("false", "false", 120));
+        w.Direct(TimeLine("false", "false", 120));
         w.Until(() => Plays("Canvas/Menu/Time Start", "play start time"));
         w.Until(() => Text("Canvas/Menu/Time Start/hour/hour/hour") == "1");
         Assert.Equal("0", Text("Canvas/Menu/Time Start/day/day/day"));
-        w.Direct(Time("true", "true", -1));
+        w.Direct(TimeLine("true", "true", -1));
         w.Until(() => Plays("Canvas/Menu/Time Start", "reverse start time"));
         Assert.Equal(2, w.Shown("game start"));
     }

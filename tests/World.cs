@@ -45,6 +45,14 @@ sealed class World : IDisposable
     // The answer colours of src/Player.json.
     public static readonly Color Green = new(0.2f, 0.8f, 0.3f, 1), Red = new(0.9f, 0.2f, 0.2f, 1), Select = new(1, 0.8f, 0.2f, 1);
 
+    // The director's CheckTimePlayer line, its start counted in minutes as Player.cs counts them, from now in UTC.
+    public static string TimeLine(string players, string viewers, int minutesFromNow)
+    {
+        var now = DateTime.UtcNow;
+        var time = now.Year * 365 * 24 * 60 + now.Month * 12 * 24 * 60 + now.Day * 24 * 60 + now.Hour * 60 + now.Minute + minutesFromNow;
+        return $"CheckTimePlayer {{\"state\":\"true\",\"PlayersEnable\":\"{players}\",\"ViewersEnable\":\"{viewers}\",\"time\":{time}}}";
+    }
+
     public static string Scene => SceneManager.GetActiveScene().name;
 
     public static T Get<T>(string path) where T : Component, new() => GameObject.Find(path).GetComponent<T>();
