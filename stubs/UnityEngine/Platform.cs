@@ -2,6 +2,7 @@
 // vibration, URLs), the inspector's JSON and the scenes.
 using System;
 using System.IO;
+using System.Net.NetworkInformation;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.Json.Serialization;
@@ -37,8 +38,15 @@ namespace UnityEngine
     {
         public static string version => "1.0";
 
-        // The phone's network: reachable unless set to NotReachable.
-        public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        static NetworkReachability? reachability;
+
+        // The phone's network is this machine's: NotReachable while no interface but loopback is up, else reachable;
+        // a value set from code stands in its place.
+        public static NetworkReachability internetReachability
+        {
+            get => reachability ?? (NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable);
+            set => reachability = value;
+        }
 
         // No browser here: the URL is printed.
         public static void OpenURL(string url) => Console.WriteLine("open URL " + url);
