@@ -408,11 +408,7 @@ public class Player : MonoBehaviour {
             if (e.data.GetField("PlayersEnable").ToString().Trim(new char[] { '"' }) == "false")
             {
                 summindatanow = 0;
-                summindatanow += System.DateTime.UtcNow.Year * 365 * 24 * 60;
-                summindatanow += System.DateTime.UtcNow.Month * 12 * 24 * 60;
-                summindatanow += System.DateTime.UtcNow.Day * 24 * 60;
-                summindatanow += System.DateTime.UtcNow.Hour * 60;
-                summindatanow += System.DateTime.UtcNow.Minute;
+                summindatanow += System.DateTime.UtcNow.Ticks / System.TimeSpan.TicksPerMinute;
                 if (TimeToStartMatch != int.Parse(e.data.GetField("time").ToString().Trim(new char[] { '"' })) && summindatanow < int.Parse(e.data.GetField("time").ToString().Trim(new char[] { '"' })))
                 {
                     TimeToStartMatch = int.Parse(e.data.GetField("time").ToString().Trim(new char[] { '"' }));
@@ -959,17 +955,13 @@ public class Player : MonoBehaviour {
         while (summindate - summindatanow > 0)
         {
             summindatanow = 0;
-            summindatanow = System.DateTime.UtcNow.Year * 365 * 24 * 60;
-            summindatanow += System.DateTime.UtcNow.Month * 12 * 24 * 60;
-            summindatanow += System.DateTime.UtcNow.Day * 24 * 60;
-            summindatanow += System.DateTime.UtcNow.Hour * 60;
-            summindatanow += System.DateTime.UtcNow.Minute;
+            summindatanow = System.DateTime.UtcNow.Ticks / System.TimeSpan.TicksPerMinute;
             float mindates = (float)(summindate - summindatanow);
             mindates = mindates - 1;
             yd = Mathf.Floor(mindates / 365f/24f/60f);
             mindates = mindates - (yd * 365 * 24 * 60);
-            mod = Mathf.Floor(mindates / 12f/24f/60f);
-            mindates = mindates - (mod * 12 * 24 * 60);
+            mod = Mathf.Floor(mindates / 30f/24f/60f);
+            mindates = mindates - (mod * 30 * 24 * 60);
             dd = Mathf.Floor(mindates / 24/60);
             mindates = mindates - (dd * 24* 60);
             hd = Mathf.Floor(mindates / 60);

@@ -119,6 +119,9 @@ public class JobTests
         w.Until(() => Plays("Canvas/Menu/coming", "play coming"), 62);
         Assert.Equal(1, w.Shown("Canvas/Menu/Time Start: plays \"reverse start time\""));
         w.Until(() => w.Heard("<- TimePlayer") == 2, 62);
+        w.Direct(TimeLine("false", "false", 20 * 24 * 60 + 120));
+        w.Until(() => Text("Canvas/Menu/Time Start/day/day/day") == "20");
+        Assert.Equal("1", Text("Canvas/Menu/Time Start/hour/hour/hour"));
     }
 
     [Fact]

@@ -48,8 +48,7 @@ sealed class World : IDisposable
     // The director's CheckTimePlayer line, its start counted in minutes as Player.cs counts them, from now in UTC.
     public static string TimeLine(string players, string viewers, int minutesFromNow)
     {
-        var now = DateTime.UtcNow;
-        var time = now.Year * 365 * 24 * 60 + now.Month * 12 * 24 * 60 + now.Day * 24 * 60 + now.Hour * 60 + now.Minute + minutesFromNow;
+        var time = DateTime.UtcNow.Ticks / TimeSpan.TicksPerMinute + minutesFromNow;
         return $"CheckTimePlayer {{\"state\":\"true\",\"PlayersEnable\":\"{players}\",\"ViewersEnable\":\"{viewers}\",\"time\":{time}}}";
     }
 

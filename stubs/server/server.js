@@ -18,10 +18,9 @@ const server = http.createServer((req, res) => {
 });
 const io = new Server(server);
 
-// Time as Player.cs counts it, in minutes of UTC.
+// Time as Player.cs counts it: whole minutes since 0001-01-01 00:00 UTC.
 function minutes(date) {
-  return date.getUTCFullYear() * 365 * 24 * 60 + (date.getUTCMonth() + 1) * 12 * 24 * 60 +
-    date.getUTCDate() * 24 * 60 + date.getUTCHours() * 60 + date.getUTCMinutes();
+  return Math.floor((date - new Date('0001-01-01T00:00:00Z')) / 60000);
 }
 
 function player(req) {
