@@ -1052,9 +1052,8 @@ public class Player : MonoBehaviour {
             {
                 break;
             }
-
+            yield return new WaitForSeconds(1);
         }
-        yield return new WaitForSeconds(1);
     }
     public void startgame()
     {

@@ -243,7 +243,7 @@ public class JobTests
         w.Until(() => Plays("Canvas/Menu", "play ring"));
         Assert.True(Get<Button>("Canvas/Menu/withe middle/ring").enabled);
         Assert.True(Get<Image>("Canvas/Menu/startgame").raycastTarget);
-        Assert.Equal(10, w.Shown("vibrate"));
+        w.Until(() => w.Shown("vibrate") == 10);
         w.Type("startgame");
         w.Until(() => Plays("Canvas/vs start/matchs", "play vs start"));
         Assert.Equal("vs start", Scene);
