@@ -1007,7 +1007,7 @@ public class Player : MonoBehaviour {
     }
     IEnumerator StartVSStart()
     {
-        if (GameObject.Find("Canvas/Menu").activeInHierarchy)
+        if (GameObject.Find("Canvas/Menu") != null && GameObject.Find("Canvas/Menu").activeInHierarchy)
         {
             while (true)
             {
@@ -1024,7 +1024,7 @@ public class Player : MonoBehaviour {
                 yield return new WaitForSeconds(0.5f);
             }
         }
-        else if (GameObject.Find("Canvas/setting").activeInHierarchy || GameObject.Find("Canvas/the8").activeInHierarchy || GameObject.Find("Canvas/race 8").activeInHierarchy || GameObject.Find("Canvas/race 4").activeInHierarchy)
+        else if ((GameObject.Find("Canvas/setting") != null && GameObject.Find("Canvas/setting").activeInHierarchy) || (GameObject.Find("Canvas/the8") != null && GameObject.Find("Canvas/the8").activeInHierarchy) || (GameObject.Find("Canvas/race 8") != null && GameObject.Find("Canvas/race 8").activeInHierarchy) || (GameObject.Find("Canvas/race 4") != null && GameObject.Find("Canvas/race 4").activeInHierarchy))
         {
             GameObject.Find("Canvas/pop up").GetComponent<Animator>().Play("play startmatch");
         }
@@ -1627,7 +1627,7 @@ public class Player : MonoBehaviour {
         www.LoadImageIntoTexture(texture);
         PlayersPic[i - 1] = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         }
-        if(GameObject.Find("Canvas/Menu").activeInHierarchy)
+        if(GameObject.Find("Canvas/Menu") != null && GameObject.Find("Canvas/Menu").activeInHierarchy)
         GameObject.Find("Canvas/Menu/info/pic/Image").GetComponent<Image>().sprite = PlayersPic[int.Parse(PlayerPrefs.GetString("username")) - 1];
         waitclick = true;
     }
