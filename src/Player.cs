@@ -302,7 +302,7 @@ public class Player : MonoBehaviour {
     }
     void CHeckUpdatePlayersA(SocketIOEvent e)
     {
-        if (float.Parse(e.data.GetField("VU").ToString().Trim(new char[] { '"' })) > float.Parse(Application.version))
+        if (float.Parse(e.data.GetField("VU").ToString().Trim(new char[] { '"' }), System.Globalization.CultureInfo.InvariantCulture) > float.Parse(Application.version, System.Globalization.CultureInfo.InvariantCulture))
         {
             if (!GameObject.Find("Canvas/pop up").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("play startmatch") && CheckInternet && CheckConnectToServer)
             {
